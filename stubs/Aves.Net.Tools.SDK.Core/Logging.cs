@@ -123,10 +123,7 @@ namespace Aves.Net.Tools.SDK.Core.Logging
             {
                 appender.RollingStyle = RollingFileAppender.RollingMode.Size;
             }
-            if (string.IsNullOrEmpty(settings.MaximumFileSize) == false)
-            {
-                appender.MaximumFileSize = settings.MaximumFileSize;
-            }
+            appender.MaximumFileSize = settings.MaximumFileSize;
             appender.Layout = layout;
             appender.ActivateOptions();
 
@@ -162,7 +159,7 @@ namespace Aves.Net.Tools.SDK.Core.Logging
 
         private static string Indent(string message)
         {
-            return (message ?? "").Replace("\r\n", "\n").Replace("\n", Environment.NewLine + "\t");
+            return message.Replace("\r\n", "\n").Replace("\n", Environment.NewLine + "\t");
         }
     }
 }
