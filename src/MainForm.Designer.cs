@@ -270,6 +270,7 @@ namespace Braranex.Aves.Trasferisci
             {
                 MyApp.Logs.AppendError(ex);
                 ShowErrorMessage("Errore imprevisto \r\n" + ex.ToString());
+                Close();
             }
         }
 

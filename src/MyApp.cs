@@ -145,6 +145,8 @@ namespace Braranex.Aves.Trasferisci
                 {
                     _Logs.AppendError(ex.ToString());
                 }
+                // Here the file logger could not be created, so the error is also written to the console.
+                System.Console.WriteLine(string.Format("[ERROR] {0}", ex.ToString()));
                 _Initialized = false;
             }
         }

@@ -44,9 +44,7 @@ namespace Braranex.Aves.Trasferisci.Tests
                 var lines = new string[count];
                 for (int i = 0; i < count; i++)
                 {
-                    var line = p.StandardOutput.ReadLineAsync();
-                    Assert.True(line.Wait(30000), "no output from the program");
-                    lines[i] = line.Result;
+                    lines[i] = ReadLineOf(p);
                 }
                 return lines;
             }
@@ -60,14 +58,27 @@ namespace Braranex.Aves.Trasferisci.Tests
             }
         }
 
-        private static string Xsel(string args)
+        private static string ReadLineOf(Process p)
+        {
+            var line = p.StandardOutput.ReadLineAsync();
+            Assert.True(line.Wait(30000), "no output from the program");
+            return line.Result;
+        }
+
+        private static string Xsel(string args, string input = null)
         {
             var info = new ProcessStartInfo("xsel", args);
             info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
+            info.RedirectStandardInput = input != null;
+            info.RedirectStandardOutput = input == null;
             using (Process p = Process.Start(info))
             {
-                string output = p.StandardOutput.ReadToEnd();
+                if (input != null)
+                {
+                    p.StandardInput.Write(input);
+                    p.StandardInput.Close();
+                }
+                string output = input == null ? p.StandardOutput.ReadToEnd() : null;
                 p.WaitForExit();
                 return output;
             }
@@ -127,6 +138,42 @@ namespace Braranex.Aves.Trasferisci.Tests
             string log = File.ReadAllText(LogPath);
             Assert.Contains(string.Format("Trasferisci v.{0} (T{1}) avviato con la seguente linea di comando: ", version, version.Major), log);
             Assert.Contains("Applicazione terminata", log);
+            File.Delete(inputFilePath);
+        }
+
+        [Fact]
+        public void WaitTerminal_ClipboardThatCannotBeRead_IsShownAsError_ThenExits()
+        {
+            string inputFilePath = Path.GetTempFileName();
+            File.WriteAllText(inputFilePath, "riga uno\r\n");
+
+            using (Process p = Run("\"" + inputFilePath + "\" /wt"))
+            {
+                try
+                {
+                    for (int i = 0; i < 60 && Xsel("--clipboard --output").StartsWith("@AVES=LOCALE") == false; i++)
+                    {
+                        Thread.Sleep(500);
+                    }
+                    // Another application puts a long text on the clipboard: Mono fails to read its incremental transfer.
+                    Xsel("--clipboard --input", new string('x', 100000));
+                    Assert.Equal("[ERROR] Errore imprevisto ", ReadLineOf(p));
+
+                    //chiusura del messaggio d'errore
+                    for (int i = 0; i < 10 && p.WaitForExit(1000) == false; i++)
+                    {
+                        Process.Start("xdotool", "key Return").WaitForExit();
+                    }
+                    Assert.True(p.HasExited, "the program did not exit after its error message");
+                }
+                finally
+                {
+                    if (p.HasExited == false)
+                    {
+                        p.Kill();
+                    }
+                }
+            }
             File.Delete(inputFilePath);
         }
     }
