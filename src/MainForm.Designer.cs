@@ -149,7 +149,7 @@ namespace Braranex.Aves.Trasferisci
     {
         #region APPLICATION FIELDS
 
-        private const int WAIT_TERMINAL_GRAB_TIMETOUT = 120;
+        private const int WAIT_TERMINAL_GRAB_TIMEOUT = 120;
 
         #endregion
 
@@ -247,13 +247,13 @@ namespace Braranex.Aves.Trasferisci
 
                     if (WorkInfo.AppParams != null && WorkInfo.AppParams.WaitTerminalGrab)
                     {
-                        int timetoutCounter = 0;
+                        int timeoutCounter = 0;
                         while (CheckTerminalGrabExecution(Path.GetFileName(WorkInfo.AppParams.InputFilePath)) == false)
                         {
                             Thread.Sleep(500);
                             System.Windows.Forms.Application.DoEvents();
-                            timetoutCounter++;
-                            if (timetoutCounter > WAIT_TERMINAL_GRAB_TIMETOUT * 2)
+                            timeoutCounter++;
+                            if (timeoutCounter > WAIT_TERMINAL_GRAB_TIMEOUT * 2)
                             {
                                 //operazione interrotta per superamento timer
                                 break;
