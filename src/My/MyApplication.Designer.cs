@@ -31,13 +31,7 @@ namespace Braranex.Aves.Trasferisci.My
         [DebuggerHidden()]
         internal static void Main(string[] Args)
         {
-            try
-            {
-                Application.SetCompatibleTextRenderingDefault(Microsoft.VisualBasic.ApplicationServices.WindowsFormsApplicationBase.UseCompatibleTextRendering);
-            }
-            finally
-            {
-            }
+            Application.SetCompatibleTextRenderingDefault(Microsoft.VisualBasic.ApplicationServices.WindowsFormsApplicationBase.UseCompatibleTextRendering);
 
             MyProject.Application.Run(Args);
         }
