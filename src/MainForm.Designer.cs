@@ -233,7 +233,7 @@ namespace Braranex.Aves.Trasferisci
                 MainWorker_WorkerCompletedInfo WorkInfo = (MainWorker_WorkerCompletedInfo)e.Result;
                 if (WorkInfo.HasFailed)
                 {
-                    MyApp.Logs.AppendError("Trasferimento del file fallito\r\n" + WorkInfo.ErrorMessage.ToString());
+                    MyApp.Logs.AppendError("Trasferimento del file fallito\r\n" + WorkInfo.ErrorMessage);
 
                     StringBuilder MessageTxt = new StringBuilder();
                     MessageTxt.AppendLine("Trasferimento fallito a causa del seguente errore:").AppendLine();

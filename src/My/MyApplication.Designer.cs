@@ -39,7 +39,7 @@ namespace Braranex.Aves.Trasferisci.My
         [DebuggerStepThrough()]
         protected override void OnCreateMainForm()
         {
-            this.MainForm = (Form)MyProject.Forms.MainForm;
+            this.MainForm = MyProject.Forms.MainForm;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
