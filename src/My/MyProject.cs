@@ -8,8 +8,6 @@ namespace Braranex.Aves.Trasferisci.My
     {
         private static MyApplication _Application;
 
-        private static MyComputer _Computer;
-
         private static MyForms _Forms;
 
         internal static MyApplication Application
@@ -22,19 +20,6 @@ namespace Braranex.Aves.Trasferisci.My
                     _Application = new MyApplication();
                 }
                 return _Application;
-            }
-        }
-
-        internal static MyComputer Computer
-        {
-            [DebuggerHidden()]
-            get
-            {
-                if (_Computer == null)
-                {
-                    _Computer = new MyComputer();
-                }
-                return _Computer;
             }
         }
 
